@@ -527,7 +527,7 @@ public class GameSoundManager : MonoBehaviour
 			return 0.0f;
 		
 		// 일단 10개 이상이 재적정일때 젤 첫번째 것을 날려준다.
-		if(_listPlayingSFX.Count > 10)
+		if(_listPlayingSFX.Count >= 10)
 		{
 			Destroy(_listPlayingSFX[0]);
 		}
@@ -587,7 +587,7 @@ public class GameSoundManager : MonoBehaviour
 			return 0.0f;
 		
 		// 일단 10개 이상이 재적정일때 젤 첫번째 것을 날려준다.
-		if(_listPlayingSFX.Count > 10)
+		if(_listPlayingSFX.Count >= 10)
 		{
 			Destroy(_listPlayingSFX[0]);
 		}
@@ -674,7 +674,7 @@ public class GameSoundManager : MonoBehaviour
 			return null;
 		
 		// 일단 10개 이상이 재적정일때 젤 첫번째 것을 날려준다.
-		if(_listPlayingSFX.Count > 10)
+		if(_listPlayingSFX.Count >= 10)
 		{
 			Destroy(_listPlayingSFX[0]);
 		}
