@@ -263,7 +263,6 @@ public class Panel_CoreLinkInventory : Panel_Base
 					{
 						ShowWaitMessage(true, false);
 						LO_ClientNetwork.C2WPacket.Send_C2W_UNSET_CORESLOT(SingleTon<DataManager>.Instance.AccessToken, SingleTon<DataManager>.Instance.WID, corePc.TargetPCID, corePc.TargetCoreSlotNo, _SelectSquadPC.GetPCID());
-						StartCoroutine(coChangeEquip());
 					}
 					else if (CorePCID != 0)
 					{
