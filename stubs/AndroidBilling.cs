@@ -46,7 +46,8 @@ public class AndroidInAppPurchaseManager
 	// 8: the product is not owned.
 	public void Consume(string sku)
 	{
-		ActionProductConsumed?.Invoke(new BillingResult(Inventory.owned.Remove(sku) ? 0 : 8, new GooglePurchaseTemplate { SKU = sku }));
+		BillingResult result = new BillingResult(Inventory.owned.Remove(sku) ? 0 : 8, new GooglePurchaseTemplate { SKU = sku });
+		ActionProductConsumed?.Invoke(result);
 	}
 
 	public void RetrieveProducDetails()
