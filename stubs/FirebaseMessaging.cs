@@ -57,6 +57,5 @@ namespace Firebase.Messaging
 	public class FirebaseNotification
 	{
 		public string Title { get; set; }
-		public string Body { get; set; }
 	}
 }

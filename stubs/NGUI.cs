@@ -23,16 +23,12 @@ public static class NGUITools
 	}
 }
 
-public class UIWidget : MonoBehaviour
-{
-}
-
-public class UILabel : UIWidget
+public class UILabel : MonoBehaviour
 {
 	public string text = string.Empty;
 }
 
-public class UITexture : UIWidget
+public class UITexture : MonoBehaviour
 {
 	public Texture mainTexture;
 }
