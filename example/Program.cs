@@ -156,7 +156,7 @@ public static class Program
 		Frames(1);
 		Console.WriteLine("Push topics: " + string.Join(", ", FirebaseMessaging.Topics));
 		FirebaseMessaging.Receive("device-token");
-		FirebaseMessaging.Receive(new FirebaseMessage { From = "/topics/lastorigin_event", Notification = new FirebaseNotification { Title = "Event" } });
+		FirebaseMessaging.Receive(new FirebaseMessage { From = "/topics/test", Notification = new FirebaseNotification { Title = "Event" } });
 		notification.SetLocalNoti(1, 3600, "Repair", "A unit is repaired.");
 		Print("Local notifications:", UTNotifications.Manager.Instance.Scheduled.Select(kv => string.Format("{0}: in {1}s {2} - {3}", kv.Key, kv.Value.seconds, kv.Value.title, kv.Value.text)));
 	}
