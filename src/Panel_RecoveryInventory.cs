@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public class Panel_RecoveryInventory : Panel_Base
@@ -112,9 +113,10 @@ public class Panel_RecoveryInventory : Panel_Base
 		LO_ClientNetwork.ResearchInfo resourceSearchInfo = SingleTon<DataManager>.Instance.GetResourceSearchInfo(RESEARCH_RESULT.REPAIRCOST_DOWN);
 		if (resourceSearchInfo != null)
 		{
-			// EffectValue is read as a fraction. Example: "0.2" takes 20% off each cost, so 180
-			// becomes 180 - 36 = 144, and the row shows 20 followed by "%".
-			float num4 = float.Parse(resourceSearchInfo.EffectValue);
+			// EffectValue is read as a fraction with a dot, whatever the device's locale. Example:
+			// "0.2" takes 20% off each cost, so 180 becomes 180 - 36 = 144, and the row shows 20
+			// followed by "%".
+			float num4 = float.Parse(resourceSearchInfo.EffectValue, CultureInfo.InvariantCulture);
 			// Each reduction is truncated toward zero, so a cost never drops below zero while the
 			// fraction stays at or under 1.
 			nutrientNeed -= (int)((float)nutrientNeed * num4);

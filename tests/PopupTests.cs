@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -206,6 +207,7 @@ public class PopupTests : TestBase
 	[Fact]
 	public void Recovery_ShowsTheCostAndSendsTheRepair()
 	{
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 		Panel_RecoveryInventory panel = Recovery(3);
 		Assert.Equal("2", Program.Labels(panel)[1]);
 		Assert.Equal(new[] { "Repair Medic", "Repair this unit with the resources below?", "OK", "Time [FFFFFF]00:40:00[-]", "Nutrient [FFFFFF]48[-] Research -20%", "Power [FFFFFF]96[-] Research -20%", "Metal [FFFFFF]144[-] Research -20%" }, BoxLabels());

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using Firebase.Messaging;
 using UnityEngine;
@@ -6,7 +7,8 @@ using Xunit;
 // The scene is static: tests run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Each test starts from an empty scene, default options and the start's login data.
+// Each test starts from an empty scene, the invariant culture, default options and the start's
+// login data.
 public abstract class TestBase
 {
 	protected readonly DataManager data;
@@ -14,6 +16,7 @@ public abstract class TestBase
 	protected TestBase()
 	{
 		Host.Clear();
+		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		GameOption.BgmVolume = GameOption.SfxVolume = GameOption.VoiceVolume = 1f;
 		GameOption.BattleSpeed = 0;
 		GameOption.NoticeAlram = true;
