@@ -867,11 +867,11 @@ public class GameSoundManager : MonoBehaviour
 			ac.pitch = pitch; 
 			ac.Play();
 			// IsConnectVoice stays true for the clip's length in unscaled Invoke time. A second
-			// connect voice restarts it without cancelling the first timer, so the first timer
-			// clears it early.
+			// connect voice cancels the first timer and restarts it.
 			if(voiceType == GlobalDefines.VOICETYPE.CONNECT)
 			{
 				IsConnectVoice = true;
+				CancelInvoke("InvokeConnectVoiceEnd");
 				Invoke("InvokeConnectVoiceEnd", ac.clip.length);
 			}
 			if(isAudioSelfDestory)
