@@ -13,7 +13,7 @@ public class GameSoundManager : MonoBehaviour
 {
 	private static GameSoundManager _instance;
 	
-	private GameSoundManager.GameMusic last_musicid = GameSoundManager.GameMusic.None;
+	private GameMusic last_musicid = GameMusic.None;
 	
 	private GameObject mCurrentMusic = null;
 	private Dictionary<string, AudioClip> mAudioData = new Dictionary<string, AudioClip>();
@@ -304,9 +304,7 @@ public class GameSoundManager : MonoBehaviour
 			ac.volume = 0.0f;
 			ac.Play();
 
-			float target_volume = volumeRate;
-
-			// Fades toward the option volume, not volumeRate; target_volume is never read.
+			// Fades toward the option volume, not volumeRate.
 			StartCoroutine(CoFadeIn(mCurrentMusic, GameOption.BgmVolume));
 		}
 		catch(UnityException)
@@ -357,13 +355,13 @@ public class GameSoundManager : MonoBehaviour
 
 	public static void PlayButtonSound()
 	{
-		GameSoundManager.Instance.PlayButton(GameSoundManager.GameSound.snd_click);
+		Instance.PlayButton(GameSound.snd_click);
 	}
 
 	/// <summary>
 	/// Same as PlaySFX by id, but it ignores SoundSFXPause and is not counted in the effect cap.
 	/// </summary>
-	public float PlayButton(GameSoundManager.GameSound soundid, float pitch = 1.0f, float add_volume_ratio = 0.0f, bool isAudioSelfDestory = true)
+	public float PlayButton(GameSound soundid, float pitch = 1.0f, float add_volume_ratio = 0.0f, bool isAudioSelfDestory = true)
 	{
 		try
 		{
@@ -398,7 +396,7 @@ public class GameSoundManager : MonoBehaviour
 			ac.Play();
 			if(isAudioSelfDestory)
 			{
-				AudioSelfDestory selfDestory = tempaudio.AddComponent<AudioSelfDestory>();
+				tempaudio.AddComponent<AudioSelfDestory>();
 			}
 
 			// The length returned is the clip's own length and does not change with pitch.
@@ -442,8 +440,6 @@ public class GameSoundManager : MonoBehaviour
 			ac.volume = 0.0f;
 			ac.Play();
 
-			float target_volume = volumeRate;
-
 			// The fade-in target comes only from GameOption.BgmVolume; volumeRate has no effect.
 			StartCoroutine(CoFadeIn(mCurrentMusic, GameOption.BgmVolume));
 		}
@@ -479,8 +475,6 @@ public class GameSoundManager : MonoBehaviour
 			ac.volume = 0.0f;
 			ac.Play();
 			
-			float target_volume = volumeRate;
-			
 			StartCoroutine(CoFadeIn(mCurrentMusic, GameOption.BgmVolume));			
 		}
 		catch(UnityException)
@@ -510,8 +504,6 @@ public class GameSoundManager : MonoBehaviour
 			
 			ac.volume = 0.0f;
 			ac.Play();
-			
-			float target_volume = volumeRate;
 			
 			StartCoroutine(CoFadeIn(mCurrentMusic, GameOption.BgmVolume));			
 		}
@@ -564,8 +556,7 @@ public class GameSoundManager : MonoBehaviour
 			ac.Play();
 			if(isAudioSelfDestory)
 			{
-				AudioSelfDestory selfDestory = tempaudio.AddComponent<AudioSelfDestory>();
-				selfDestory.OnEventTimeScale();
+				tempaudio.AddComponent<AudioSelfDestory>().OnEventTimeScale();
 			}
 			
 			
@@ -609,8 +600,7 @@ public class GameSoundManager : MonoBehaviour
 			ac.Play();
 			if(isAudioSelfDestory)
 			{
-				AudioSelfDestory selfDestory = tempaudio.AddComponent<AudioSelfDestory>();
-				selfDestory.OnEventTimeScale();
+				tempaudio.AddComponent<AudioSelfDestory>().OnEventTimeScale();
 			}			
 			
 			
@@ -651,8 +641,7 @@ public class GameSoundManager : MonoBehaviour
 			ac.Play();
 			if(isAudioSelfDestory)
 			{
-				AudioSelfDestory selfDestory = tempaudio.AddComponent<AudioSelfDestory>();
-				selfDestory.OnEventTimeScale();
+				tempaudio.AddComponent<AudioSelfDestory>().OnEventTimeScale();
 			}			
 			
 			return ac;
@@ -702,8 +691,7 @@ public class GameSoundManager : MonoBehaviour
 
 			// Self-destruct is always added here, because the caller cannot turn it off in this
 			// overload.
-			AudioSelfDestory selfDestory = tempaudio.AddComponent<AudioSelfDestory>();
-			selfDestory.OnEventTimeScale();
+			tempaudio.AddComponent<AudioSelfDestory>().OnEventTimeScale();
 			
 			_listPlayingSFX.Add(tempaudio);
 			
@@ -736,8 +724,7 @@ public class GameSoundManager : MonoBehaviour
 			ac.Play();
 			if(isAudioSelfDestory)
 			{
-				AudioSelfDestory selfDestory = tempaudio.AddComponent<AudioSelfDestory>();
-				selfDestory.OnEventTimeScale();
+				tempaudio.AddComponent<AudioSelfDestory>().OnEventTimeScale();
 			}
 			
 			return ac.clip.length;
@@ -777,8 +764,7 @@ public class GameSoundManager : MonoBehaviour
 			ac.pitch = Time.timeScale;
 			ac.Play();
 			
-			AudioSelfDestory selfDestory = tempaudio.AddComponent<AudioSelfDestory>();
-			selfDestory.OnEventTimeScale();
+			tempaudio.AddComponent<AudioSelfDestory>().OnEventTimeScale();
 			
 			return ac;
 		}
@@ -823,7 +809,7 @@ public class GameSoundManager : MonoBehaviour
 			
 			if(isAudioSelfDestory)
 			{
-				AudioSelfDestory selfDestory = tempaudio.AddComponent<AudioSelfDestory>();
+				tempaudio.AddComponent<AudioSelfDestory>();
 			}
 
 			return ac.clip.length;
@@ -876,7 +862,7 @@ public class GameSoundManager : MonoBehaviour
 			}
 			if(isAudioSelfDestory)
 			{
-				AudioSelfDestory selfDestory = tempaudio.AddComponent<AudioSelfDestory>();
+				tempaudio.AddComponent<AudioSelfDestory>();
 			}
 			
 			return ac;
@@ -917,7 +903,7 @@ public class GameSoundManager : MonoBehaviour
 			ac.Play();
 			if(isAudioSelfDestory)
 			{
-				AudioSelfDestory selfDestory = tempaudio.AddComponent<AudioSelfDestory>();
+				tempaudio.AddComponent<AudioSelfDestory>();
 			}
 			
 			return ac;
