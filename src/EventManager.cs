@@ -13,16 +13,11 @@ public static class EventManager
 		EVENT_PACKET_PCRESTORE_ADD
 	}
 
-	private static readonly List<(object listener, uint packet, Action<LO_ClientNetwork.WebResponseState> handler)> _listListener = new List<(object, uint, Action<LO_ClientNetwork.WebResponseState>)>();
-
-	public static void StartListening(object listener, uint packet, Action<LO_ClientNetwork.WebResponseState> handler)
-	{
-		_listListener.Add((listener, packet, handler));
-	}
+	private static readonly List<(object listener, EVENT_PACKET packet, Action<LO_ClientNetwork.WebResponseState> handler)> _listListener = new List<(object, EVENT_PACKET, Action<LO_ClientNetwork.WebResponseState>)>();
 
 	public static void StartListening(object listener, EVENT_PACKET packet, Action<LO_ClientNetwork.WebResponseState> handler)
 	{
-		StartListening(listener, (uint)packet, handler);
+		_listListener.Add((listener, packet, handler));
 	}
 
 	// Drops every handler of this listener.
@@ -35,7 +30,7 @@ public static class EventManager
 	{
 		foreach (var l in _listListener.ToArray())
 		{
-			if (l.packet == (uint)packet && _listListener.Contains(l))
+			if (l.packet == packet && _listListener.Contains(l))
 			{
 				l.handler(response);
 			}

@@ -59,8 +59,8 @@ public class Panel_CoreLinkInventory : Panel_Base
 		_texBG.mainTexture = SingleTon<ResourceManager>.Instance.LoadTexture("UI_Squad_Main_Common_Frame_BG");
 		EventDelegate.Add(_filterPopupList.onChange, OnBtnPopupList);
 		// Both handlers are removed together in OnDestroy through StopListening(this).
-		EventManager.StartListening(this, 16u, HandlePakcetSetCoreSlot);
-		EventManager.StartListening(this, 17u, HandlePakcetUnSetCoreSlot);
+		EventManager.StartListening(this, EventManager.EVENT_PACKET.EVENT_PACKET_SET_CORESLOT, HandlePakcetSetCoreSlot);
+		EventManager.StartListening(this, EventManager.EVENT_PACKET.EVENT_PACKET_UNSET_CORESLOT, HandlePakcetUnSetCoreSlot);
 	}
 
 	/// <summary>

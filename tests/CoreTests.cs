@@ -38,7 +38,7 @@ public class CoreTests : TestBase
 	{
 		object listener = new object();
 		List<int> codes = new List<int>();
-		EventManager.StartListening(listener, 17u, r => codes.Add(-1));
+		EventManager.StartListening(listener, EventManager.EVENT_PACKET.EVENT_PACKET_UNSET_CORESLOT, r => codes.Add(-1));
 		EventManager.StartListening(listener, EventManager.EVENT_PACKET.EVENT_PACKET_PCRESTORE_ADD, r => codes.Add(r.result.ErrorCode));
 		GameWebServer.NextErrorCode = 5;
 		LO_ClientNetwork.C2WPacket.Send_C2W_PCRESTORE_ADD("t", 7, 104, 1, 40);
