@@ -44,12 +44,6 @@ public class DataManager : SingleTon<DataManager>
 		return PcList.Find((ClientPcInfo p) => p.PCId == pcId);
 	}
 
-	public Table_PC GetTablePC(ulong pcId)
-	{
-		ClientPcInfo pc = GetMyPCClient(pcId);
-		return (pc != null) ? pc.PCTable : null;
-	}
-
 	public List<ClientPcInfo> GetAllPcNotExplorationNotRecoveryNotSquadNotCore()
 	{
 		return PcList.FindAll((ClientPcInfo p) => !p.IsExploration && !p.IsRecovery && !p.IsSquad && !p.IsCore);

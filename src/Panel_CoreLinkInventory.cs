@@ -53,9 +53,9 @@ public class Panel_CoreLinkInventory : Panel_Base
 	public override void Start()
 	{
 		base.Start();
-		base.Show(true, false, false);
+		Show();
 		AddResources();
-		KeyListener.GetClass().AddPopupObj(base.gameObject);
+		KeyListener.GetClass().AddPopupObj(gameObject);
 		_texBG.mainTexture = SingleTon<ResourceManager>.Instance.LoadTexture("UI_Squad_Main_Common_Frame_BG");
 		EventDelegate.Add(_filterPopupList.onChange, OnBtnPopupList);
 		// Both handlers are removed together in OnDestroy through StopListening(this).
@@ -77,8 +77,8 @@ public class Panel_CoreLinkInventory : Panel_Base
 		_btnUnEquip.gameObject.SetActive(false);
 		_SelectSquadPC = uiItem;
 		_SelectSquadPC.ToggleSelect();
-		ulong pCID = _SelectSquadPC.GetPCID();
-		CorePcInfo corePc = SingleTon<DataManager>.Instance.GetCorePc(pCID);
+		ulong pcId = _SelectSquadPC.GetPCID();
+		CorePcInfo corePc = SingleTon<DataManager>.Instance.GetCorePc(pcId);
 		if (corePc == null)
 		{
 			if (CorePCID == 0)
@@ -91,12 +91,12 @@ public class Panel_CoreLinkInventory : Panel_Base
 			}
 			return;
 		}
-		List<LO_ClientNetwork.PCEquipSlotInfo> pCEquipSlotList = clientPcInfo.PCEquipSlotList;
-		if (pCEquipSlotList != null)
+		List<LO_ClientNetwork.PCEquipSlotInfo> equipSlotList = clientPcInfo.PCEquipSlotList;
+		if (equipSlotList != null)
 		{
 			// If the picked core already sits on this target it is only unequipped; if it sits
 			// elsewhere it is unequipped there and then equipped here by coChangeEquip.
-			if (pCEquipSlotList.Find((LO_ClientNetwork.PCEquipSlotInfo p) => p.EquippedItemInfo.ItemSN == pCID) != null)
+			if (equipSlotList.Find(p => p.EquippedItemInfo.ItemSN == pcId) != null)
 			{
 				OnBtnUnSetCore();
 				return;
@@ -132,9 +132,9 @@ public class Panel_CoreLinkInventory : Panel_Base
 
 	private void HandlePakcetUnSetCoreSlot(LO_ClientNetwork.WebResponseState obj)
 	{
-		LO_ClientNetwork.W2C_UNSET_CORESLOT w2C_UNSET_CORESLOT = obj as LO_ClientNetwork.W2C_UNSET_CORESLOT;
-		ShowWaitMessage(false, false);
-		if (w2C_UNSET_CORESLOT.result.ErrorCode == 0)
+		LO_ClientNetwork.W2C_UNSET_CORESLOT packet = obj as LO_ClientNetwork.W2C_UNSET_CORESLOT;
+		ShowWaitMessage(false);
+		if (packet.result.ErrorCode == 0)
 		{
 			resUnquip = true;
 			// A plain unequip closes the pop-up here; during a swap the set reply closes it
@@ -148,9 +148,9 @@ public class Panel_CoreLinkInventory : Panel_Base
 
 	private void HandlePakcetSetCoreSlot(LO_ClientNetwork.WebResponseState obj)
 	{
-		LO_ClientNetwork.W2C_SET_CORESLOT w2C_SET_CORESLOT = obj as LO_ClientNetwork.W2C_SET_CORESLOT;
-		ShowWaitMessage(false, false);
-		if (w2C_SET_CORESLOT.result.ErrorCode == 0)
+		LO_ClientNetwork.W2C_SET_CORESLOT packet = obj as LO_ClientNetwork.W2C_SET_CORESLOT;
+		ShowWaitMessage(false);
+		if (packet.result.ErrorCode == 0)
 		{
 			KeyListener.GetClass().DeletePopupObj();
 		}
@@ -162,12 +162,12 @@ public class Panel_CoreLinkInventory : Panel_Base
 
 	public void OnBtnSetCore()
 	{
-		if (!(_SelectSquadPC == null))
+		if (_SelectSquadPC != null)
 		{
 			// The confirm text shows CoreValue as a percentage, e.g. 0.25 becomes 25.
 			ShowMessageBox(Localization.Get("195"), Localization.Format("335", _SelectSquadPC.CoreValue * 100f), Localization.Get("200"), GlobalDefines.MessageType.AcceptCancel, delegate
 			{
-				ShowWaitMessage(true, false);
+				ShowWaitMessage(true);
 				LO_ClientNetwork.C2WPacket.Send_C2W_SET_CORESLOT(SingleTon<DataManager>.Instance.AccessToken, SingleTon<DataManager>.Instance.WID, TargetPCID, TargetSlotNo, _SelectSquadPC.GetPCID());
 			}, null);
 		}
@@ -186,10 +186,8 @@ public class Panel_CoreLinkInventory : Panel_Base
 		_tableCoreList.onCustomSort = SortRank;
 		_tableCoreList.onReposition = onReposition;
 		clientPcInfo = SingleTon<DataManager>.Instance.GetMyPCClient(TargetPCID);
-		Table_PC tablePC = SingleTon<DataManager>.Instance.GetTablePC(TargetPCID);
 		List<ClientPcInfo> allPcNotExplorationNotRecoveryNotSquadNotCore = SingleTon<DataManager>.Instance.GetAllPcNotExplorationNotRecoveryNotSquadNotCore();
-		int i = 0;
-		for (int count = allPcNotExplorationNotRecoveryNotSquadNotCore.Count; i < count; i++)
+		for (int i = 0; i < allPcNotExplorationNotRecoveryNotSquadNotCore.Count; i++)
 		{
 			ClientPcInfo item = allPcNotExplorationNotRecoveryNotSquadNotCore[i];
 			// The target unit cannot be its own core.
@@ -214,7 +212,7 @@ public class Panel_CoreLinkInventory : Panel_Base
 
 	public void OnBtnViewToggle()
 	{
-		if (!(UIToggle.current == null))
+		if (UIToggle.current != null)
 		{
 			if (UIToggle.current.value)
 			{
@@ -248,25 +246,24 @@ public class Panel_CoreLinkInventory : Panel_Base
 			int itemConsumableStackCount = SingleTon<DataManager>.Instance.GetItemConsumableStackCount(ITEM_SUB_TYPE.UNLOCK_CORE);
 			if (itemConsumableStackCount == 0)
 			{
-				Table_ItemConsumable tableItemConsumable = SingleTon<DataManager>.Instance.GetTableItemConsumable(ITEM_SUB_TYPE.UNLOCK_CORE);
 				Common.IsCheckUseItem(this, ITEM_SUB_TYPE.UNLOCK_CORE);
 			}
 			else
 			{
-				Table_ItemConsumable tableItemConsumable2 = SingleTon<DataManager>.Instance.GetTableItemConsumable(ITEM_SUB_TYPE.UNLOCK_CORE);
-				ShowMessageItemBox(Localization.Get("208"), Localization.Get("207"), tableItemConsumable2, Localization.Format("213", itemConsumableStackCount), delegate
+				Table_ItemConsumable tableItemConsumable = SingleTon<DataManager>.Instance.GetTableItemConsumable(ITEM_SUB_TYPE.UNLOCK_CORE);
+				ShowMessageItemBox(Localization.Get("208"), Localization.Get("207"), tableItemConsumable, Localization.Format("213", itemConsumableStackCount), delegate
 				{
 					// The picked unit's own link is undone when it has one, otherwise the slot's
 					// current core is removed.
 					CorePcInfo corePc = SingleTon<DataManager>.Instance.GetCorePc(_SelectSquadPC.GetPCID());
 					if (corePc != null)
 					{
-						ShowWaitMessage(true, false);
+						ShowWaitMessage(true);
 						LO_ClientNetwork.C2WPacket.Send_C2W_UNSET_CORESLOT(SingleTon<DataManager>.Instance.AccessToken, SingleTon<DataManager>.Instance.WID, corePc.TargetPCID, corePc.TargetCoreSlotNo, _SelectSquadPC.GetPCID());
 					}
 					else if (CorePCID != 0)
 					{
-						ShowWaitMessage(true, false);
+						ShowWaitMessage(true);
 						LO_ClientNetwork.C2WPacket.Send_C2W_UNSET_CORESLOT(SingleTon<DataManager>.Instance.AccessToken, SingleTon<DataManager>.Instance.WID, TargetPCID, TargetSlotNo, CorePCID);
 						StartCoroutine(coChangeEquip());
 					}
@@ -418,9 +415,8 @@ public class Panel_CoreLinkInventory : Panel_Base
 
 	public void OnBtnPopupList()
 	{
-		string value = _filterPopupList.value;
 		// Index 0 of the filter list starts no sort here.
-		switch (_filterPopupList.items.IndexOf(value))
+		switch (_filterPopupList.items.IndexOf(_filterPopupList.value))
 		{
 		case 1:
 			OnBtnSortRank();
@@ -459,26 +455,22 @@ public class Panel_CoreLinkInventory : Panel_Base
 	private void onReposition()
 	{
 		_panel.RebuildAllDrawCallsWithwidget();
-		using (List<UIInvenCore>.Enumerator enumerator = _listInven.GetEnumerator())
+		foreach (UIInvenCore current in _listInven)
 		{
-			while (enumerator.MoveNext())
+			if (_SelectSquadPC != null)
 			{
-				UIInvenCore current = enumerator.Current;
-				if (!(_SelectSquadPC == null))
-				{
-					continue;
-				}
-				if (CorePCID == current.GetPCID())
-				{
-					current.OnSelectPC();
-					return;
-				}
-				// An empty slot has nothing to preselect, so the unequip button stays hidden.
-				if (CorePCID == 0)
-				{
-					_btnUnEquip.gameObject.SetActive(false);
-					break;
-				}
+				continue;
+			}
+			if (CorePCID == current.GetPCID())
+			{
+				current.OnSelectPC();
+				return;
+			}
+			// An empty slot has nothing to preselect, so the unequip button stays hidden.
+			if (CorePCID == 0)
+			{
+				_btnUnEquip.gameObject.SetActive(false);
+				break;
 			}
 		}
 	}
