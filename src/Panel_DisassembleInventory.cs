@@ -53,9 +53,9 @@ public class Panel_DisassembleInventory : Panel_Base
 	public override void Start()
 	{
 		base.Start();
-		base.Show(true, false, false);
+		Show();
 		AddResources();
-		KeyListener.GetClass().AddPopupObj(base.gameObject);
+		KeyListener.GetClass().AddPopupObj(gameObject);
 		EventDelegate.Add(_filterPopupList.onChange, OnBtnPopupList);
 		if (_eTabDisassemble == Panel_Workbench.ETAB_DISASSEMBLE.PC)
 		{
@@ -77,27 +77,23 @@ public class Panel_DisassembleInventory : Panel_Base
 	private void CreatItem()
 	{
 		List<LO_ClientNetwork.ItemInfo> allItemWithOutAction = SingleTon<DataManager>.Instance.GetAllItemWithOutAction();
-		using (List<LO_ClientNetwork.ItemInfo>.Enumerator enumerator = allItemWithOutAction.GetEnumerator())
+		foreach (LO_ClientNetwork.ItemInfo data in allItemWithOutAction)
 		{
-			while (enumerator.MoveNext())
+			UIInvenItem inven = NGUITools.AddChild(_tableListItem.gameObject, SingleTon<ResourceManager>.Instance.LoadUIPrefabObejct("UIInvenItem")).GetComponent<UIInvenItem>();
+			inven.SetItemInfo(data, delegate(bool b)
 			{
-				LO_ClientNetwork.ItemInfo data = enumerator.Current;
-				UIInvenItem inven = NGUITools.AddChild(_tableListItem.gameObject, SingleTon<ResourceManager>.Instance.LoadUIPrefabObejct("UIInvenItem")).GetComponent<UIInvenItem>();
-				inven.SetItemInfo(data, delegate(bool b)
+				if (!_listSelectItem.Contains(data))
 				{
-					if (!_listSelectItem.Contains(data))
-					{
-						_listSelectItem.Add(data);
-						inven.Select(true);
-					}
-					else
-					{
-						_listSelectItem.Remove(data);
-						inven.Select(false);
-					}
-				});
-				_listInvenItem.Add(inven);
-			}
+					_listSelectItem.Add(data);
+					inven.Select(true);
+				}
+				else
+				{
+					_listSelectItem.Remove(data);
+					inven.Select(false);
+				}
+			});
+			_listInvenItem.Add(inven);
 		}
 		_lblCount.text = allItemWithOutAction.Count.ToString();
 		// Items picked earlier in the workbench are shown as selected again.
@@ -113,33 +109,29 @@ public class Panel_DisassembleInventory : Panel_Base
 	private void CreatePC()
 	{
 		List<ClientPcInfo> allPcNotExplorationNotRecoveryNotSquadUnLockNotMasterNotCore = SingleTon<DataManager>.Instance.GetAllPcNotExplorationNotRecoveryNotSquadUnLockNotMasterNotCore();
-		using (List<ClientPcInfo>.Enumerator enumerator = allPcNotExplorationNotRecoveryNotSquadUnLockNotMasterNotCore.GetEnumerator())
+		foreach (ClientPcInfo data in allPcNotExplorationNotRecoveryNotSquadUnLockNotMasterNotCore)
 		{
-			while (enumerator.MoveNext())
+			// Units that are a core, or that hold one, are left out of the list; the count
+			// label still includes them.
+			bool isCore = SingleTon<DataManager>.Instance.GetCorePc(data.PCId) != null;
+			bool hasCore = SingleTon<DataManager>.Instance.GetCorePcHave(data.PCId) != null;
+			if (!isCore && !hasCore)
 			{
-				ClientPcInfo data = enumerator.Current;
-				// Units that are a core, or that hold one, are left out of the list; the count
-				// label still includes them.
-				bool flag = SingleTon<DataManager>.Instance.GetCorePc(data.PCId) != null;
-				bool flag2 = SingleTon<DataManager>.Instance.GetCorePcHave(data.PCId) != null;
-				if (!flag && !flag2)
+				UIInvenSquad inven = NGUITools.AddChild(_tableListPC.gameObject, SingleTon<ResourceManager>.Instance.LoadUIPrefabObejct("UIInvenSquad")).GetComponent<UIInvenSquad>();
+				inven.SetSquadInfo(data, delegate
 				{
-					UIInvenSquad inven = NGUITools.AddChild(_tableListPC.gameObject, SingleTon<ResourceManager>.Instance.LoadUIPrefabObejct("UIInvenSquad")).GetComponent<UIInvenSquad>();
-					inven.SetSquadInfo(data, delegate
+					if (!_listSelectPC.Contains(data))
 					{
-						if (!_listSelectPC.Contains(data))
-						{
-							_listSelectPC.Add(data);
-							inven.SetSelect();
-						}
-						else
-						{
-							_listSelectPC.Remove(data);
-							inven.SetNonSelect();
-						}
-					});
-					_listInvenSquad.Add(inven);
-				}
+						_listSelectPC.Add(data);
+						inven.SetSelect();
+					}
+					else
+					{
+						_listSelectPC.Remove(data);
+						inven.SetNonSelect();
+					}
+				});
+				_listInvenSquad.Add(inven);
 			}
 		}
 		_lblCount.text = allPcNotExplorationNotRecoveryNotSquadUnLockNotMasterNotCore.Count.ToString();
@@ -164,22 +156,22 @@ public class Panel_DisassembleInventory : Panel_Base
 
 	public void OnBtnDecision()
 	{
-		bool flag = false;
-		bool flag2 = false;
+		bool hasValuablePC = false;
+		bool hasValuableItem = false;
 		// Units of level 2 or more, or of A rank or higher, ask for confirmation before being
 		// broken down.
-		if (_listSelectPC.Find((ClientPcInfo p) => p.Level >= 2 || p.Grade >= GlobalDefines.Const.CHARACTER_A_RANK) != null)
+		if (_listSelectPC.Find(p => p.Level >= 2 || p.Grade >= GlobalDefines.Const.CHARACTER_A_RANK) != null)
 		{
-			flag = true;
+			hasValuablePC = true;
 		}
 		// Only items that are both selected and listed are checked; enchant level 2 or more, or S
 		// rank or higher, counts as valuable.
-		if (_listInvenItem.Find((UIInvenItem p) => _listSelectItem.Contains(p.GetItemInfo()) && (p.GetEnchantLevel() >= 2 || Common.GetItemGrade(p.GetItemInfo()) >= GlobalDefines.Const.CHARACTER_S_RANK)) != null)
+		if (_listInvenItem.Find(p => _listSelectItem.Contains(p.GetItemInfo()) && (p.GetEnchantLevel() >= 2 || Common.GetItemGrade(p.GetItemInfo()) >= GlobalDefines.Const.CHARACTER_S_RANK)) != null)
 		{
-			flag2 = true;
+			hasValuableItem = true;
 		}
 		// Units are checked first, so with both kinds only the unit warning is shown.
-		if (flag)
+		if (hasValuablePC)
 		{
 			ShowMessageBox(Localization.Get("300"), Localization.Get("293"), GlobalDefines.MessageType.AcceptCancel, delegate
 			{
@@ -187,11 +179,11 @@ public class Panel_DisassembleInventory : Panel_Base
 				{
 					if (_eTabDisassemble == Panel_Workbench.ETAB_DISASSEMBLE.PC)
 					{
-						callback(_listSelectPC.Select<ClientPcInfo, object>((ClientPcInfo i) => i).ToList());
+						callback(_listSelectPC.Cast<object>().ToList());
 					}
 					else
 					{
-						callback(_listSelectItem.Select<LO_ClientNetwork.ItemInfo, object>((LO_ClientNetwork.ItemInfo i) => i).ToList());
+						callback(_listSelectItem.Cast<object>().ToList());
 					}
 					// Cleared so the callback runs at most once.
 					callback = null;
@@ -199,7 +191,7 @@ public class Panel_DisassembleInventory : Panel_Base
 				OnBack();
 			});
 		}
-		else if (flag2)
+		else if (hasValuableItem)
 		{
 			ShowMessageBox(Localization.Get("294"), Localization.Get("293"), GlobalDefines.MessageType.AcceptCancel, delegate
 			{
@@ -207,11 +199,11 @@ public class Panel_DisassembleInventory : Panel_Base
 				{
 					if (_eTabDisassemble == Panel_Workbench.ETAB_DISASSEMBLE.PC)
 					{
-						callback(_listSelectPC.Select<ClientPcInfo, object>((ClientPcInfo i) => i).ToList());
+						callback(_listSelectPC.Cast<object>().ToList());
 					}
 					else
 					{
-						callback(_listSelectItem.Select<LO_ClientNetwork.ItemInfo, object>((LO_ClientNetwork.ItemInfo i) => i).ToList());
+						callback(_listSelectItem.Cast<object>().ToList());
 					}
 					callback = null;
 				}
@@ -224,11 +216,11 @@ public class Panel_DisassembleInventory : Panel_Base
 			{
 				if (_eTabDisassemble == Panel_Workbench.ETAB_DISASSEMBLE.PC)
 				{
-					callback(_listSelectPC.Select<ClientPcInfo, object>((ClientPcInfo i) => i).ToList());
+					callback(_listSelectPC.Cast<object>().ToList());
 				}
 				else
 				{
-					callback(_listSelectItem.Select<LO_ClientNetwork.ItemInfo, object>((LO_ClientNetwork.ItemInfo i) => i).ToList());
+					callback(_listSelectItem.Cast<object>().ToList());
 				}
 				callback = null;
 			}
@@ -310,9 +302,8 @@ public class Panel_DisassembleInventory : Panel_Base
 
 	public void OnBtnPopupList()
 	{
-		string value = _filterPopupList.value;
 		// Index 1 maps to OnBtnSortUse, which does nothing.
-		switch (_filterPopupList.items.IndexOf(value))
+		switch (_filterPopupList.items.IndexOf(_filterPopupList.value))
 		{
 		case 0:
 			OnBtnSortRank();
