@@ -38,7 +38,7 @@ public class Panel_RecoveryInventory : Panel_Base
 		base.Start();
 		Show();
 		AddResources();
-		KeyListener.GetClass().AddPopupObj(base.gameObject);
+		KeyListener.GetClass().AddPopupObj(gameObject);
 		// Each row's callback opens the cost box for that unit. The count label shows how many
 		// units are in the list when the panel starts.
 		_texBG.mainTexture = SingleTon<ResourceManager>.Instance.LoadTexture("UI_Squad_Main_Common_Frame_BG");
@@ -46,16 +46,16 @@ public class Panel_RecoveryInventory : Panel_Base
 		// StopListening in OnDestroy removes this handler, so the panel does not receive packets
 		// after it is destroyed.
 		EventManager.StartListening(this, EventManager.EVENT_PACKET.EVENT_PACKET_PCRESTORE_ADD, HandlePakcetUnitRestoreAdd);
-		List<ClientPcInfo> pCNeedRecovery = SingleTon<DataManager>.Instance.GetPCNeedRecovery();
-		foreach (ClientPcInfo pc in pCNeedRecovery)
+		List<ClientPcInfo> listNeedRecovery = SingleTon<DataManager>.Instance.GetPCNeedRecovery();
+		foreach (ClientPcInfo pc in listNeedRecovery)
 		{
-			UIInvenRecovery component = NGUITools.AddChild(_tableNeedList.gameObject, SingleTon<ResourceManager>.Instance.LoadUIPrefabObejct("UIInvenRecovery")).GetComponent<UIInvenRecovery>();
-			component.SetSquadInfo(pc, delegate
+			UIInvenRecovery inven = NGUITools.AddChild(_tableNeedList.gameObject, SingleTon<ResourceManager>.Instance.LoadUIPrefabObejct("UIInvenRecovery")).GetComponent<UIInvenRecovery>();
+			inven.SetSquadInfo(pc, delegate
 			{
 				IsResourceRecovery(pc);
 			});
 		}
-		_lblNeedRecoveryCount.text = pCNeedRecovery.Count.ToString();
+		_lblNeedRecoveryCount.text = listNeedRecovery.Count.ToString();
 	}
 
 	public void SetTargetSlotNumber(byte slotNumber)
@@ -65,11 +65,11 @@ public class Panel_RecoveryInventory : Panel_Base
 
 	private void HandlePakcetUnitRestoreAdd(LO_ClientNetwork.WebResponseState obj)
 	{
-		LO_ClientNetwork.W2C_PCRESTORE_ADD w2C_PCRESTORE_ADD = obj as LO_ClientNetwork.W2C_PCRESTORE_ADD;
+		LO_ClientNetwork.W2C_PCRESTORE_ADD packet = obj as LO_ClientNetwork.W2C_PCRESTORE_ADD;
 		ShowWaitMessage(false);
 		// The panel closes only on success. On an error only the wait message is cleared, and the
 		// list stays as it is.
-		if (w2C_PCRESTORE_ADD.result.ErrorCode == 0)
+		if (packet.result.ErrorCode == 0)
 		{
 			OnBack();
 		}
@@ -77,17 +77,16 @@ public class Panel_RecoveryInventory : Panel_Base
 
 	public void IsResourceRecovery(ClientPcInfo pc)
 	{
-		Table_PC pCTable = pc.PCTable;
-		Table_PCRestore tablePCRestore = SingleTon<DataManager>.Instance.GetTablePCRestore((ROLE_TYPE)pCTable.RoleType, (ACTOR_CLASS)pCTable.ActorClassType);
-		int num = pc.MaxHP - pc.HP;
-		Table_GlobalValue tableGlobalValue = SingleTon<DataManager>.Instance.GetTableGlobalValue(GLOBAL_VALUE_TYPE.PC_RESTORE_DEAD_COSTRATE);
-		double num2 = tableGlobalValue.Value;
+		Table_PC pcTable = pc.PCTable;
+		Table_PCRestore tablePCRestore = SingleTon<DataManager>.Instance.GetTablePCRestore((ROLE_TYPE)pcTable.RoleType, (ACTOR_CLASS)pcTable.ActorClassType);
+		int lostHP = pc.MaxHP - pc.HP;
+		double deadCostRate = SingleTon<DataManager>.Instance.GetTableGlobalValue(GLOBAL_VALUE_TYPE.PC_RESTORE_DEAD_COSTRATE).Value;
 		// Cost is missing HP times the per-HP table cost; a unit at 0 HP also gets the dead cost
 		// rate. Example: 40 missing HP, MetalCost 3, rate 1.5 gives floor(180) = 180.
-		int metalNeed = (int)Math.Floor((double)num * (double)tablePCRestore.MetalCost * ((pc.HP == 0) ? num2 : 1.0));
-		int powerNeed = (int)Math.Floor((double)num * (double)tablePCRestore.PowerCost * ((pc.HP == 0) ? num2 : 1.0));
-		int nutrientNeed = (int)Math.Floor((double)num * (double)tablePCRestore.NutrientCost * ((pc.HP == 0) ? num2 : 1.0));
-		GameObject gameObject = ShowMessageBox(Localization.Format("276", Common.GetPCName(pc)), Localization.Get("275"), string.Empty, GlobalDefines.MessageType.OkCancelBox, delegate
+		int metalNeed = (int)Math.Floor((double)lostHP * tablePCRestore.MetalCost * ((pc.HP == 0) ? deadCostRate : 1.0));
+		int powerNeed = (int)Math.Floor((double)lostHP * tablePCRestore.PowerCost * ((pc.HP == 0) ? deadCostRate : 1.0));
+		int nutrientNeed = (int)Math.Floor((double)lostHP * tablePCRestore.NutrientCost * ((pc.HP == 0) ? deadCostRate : 1.0));
+		GameObject goMessageBox = ShowMessageBox(Localization.Format("276", Common.GetPCName(pc)), Localization.Get("275"), string.Empty, GlobalDefines.MessageType.OkCancelBox, delegate
 		{
 			// These amounts are captured when the box opens, so the check runs against whatever
 			// the research discount below has already subtracted.
@@ -103,12 +102,11 @@ public class Panel_RecoveryInventory : Panel_Base
 				Common.IsCheckNeedResource(this, metalNeed, nutrientNeed, powerNeed);
 			}
 		});
-		Table_GlobalValue tableGlobalValue2 = SingleTon<DataManager>.Instance.GetTableGlobalValue(GLOBAL_VALUE_TYPE.PC_RESTORE_DEAD_TIMERATE);
-		double num3 = tableGlobalValue2.Value;
-		Panel_MessageBox component = gameObject.GetComponent<Panel_MessageBox>();
+		double deadTimeRate = SingleTon<DataManager>.Instance.GetTableGlobalValue(GLOBAL_VALUE_TYPE.PC_RESTORE_DEAD_TIMERATE).Value;
+		Panel_MessageBox messageBox = goMessageBox.GetComponent<Panel_MessageBox>();
 		// The time row is coloured by the nutrient check, and that check uses nutrient cost before
 		// any research discount.
-		component.AddNeedItem(GlobalDefines.Const.TIME_RESOURCE_NAME, Common.ConvertSecToTimeString((int)Math.Floor((double)num * (double)tablePCRestore.TimeCost * ((pc.HP == 0) ? num3 : 1.0))), (SingleTon<DataManager>.Instance.Nutrient >= nutrientNeed) ? Common.COLOR_NORMAL : Common.COLOR_RED);
+		messageBox.AddNeedItem(GlobalDefines.Const.TIME_RESOURCE_NAME, Common.ConvertSecToTimeString((int)Math.Floor((double)lostHP * tablePCRestore.TimeCost * ((pc.HP == 0) ? deadTimeRate : 1.0))), (SingleTon<DataManager>.Instance.Nutrient >= nutrientNeed) ? Common.COLOR_NORMAL : Common.COLOR_RED);
 		string hasitemEffect = string.Empty;
 		LO_ClientNetwork.ResearchInfo resourceSearchInfo = SingleTon<DataManager>.Instance.GetResourceSearchInfo(RESEARCH_RESULT.REPAIRCOST_DOWN);
 		if (resourceSearchInfo != null)
@@ -116,17 +114,17 @@ public class Panel_RecoveryInventory : Panel_Base
 			// EffectValue is read as a fraction with a dot, whatever the device's locale. Example:
 			// "0.2" takes 20% off each cost, so 180 becomes 180 - 36 = 144, and the row shows 20
 			// followed by "%".
-			float num4 = float.Parse(resourceSearchInfo.EffectValue, CultureInfo.InvariantCulture);
+			float discountRate = float.Parse(resourceSearchInfo.EffectValue, CultureInfo.InvariantCulture);
 			// Each reduction is truncated toward zero, so a cost never drops below zero while the
 			// fraction stays at or under 1.
-			nutrientNeed -= (int)((float)nutrientNeed * num4);
-			powerNeed -= (int)((float)powerNeed * num4);
-			metalNeed -= (int)((float)metalNeed * num4);
-			hasitemEffect = Localization.Format("506", num4 * 100f) + "%";
+			nutrientNeed -= (int)(nutrientNeed * discountRate);
+			powerNeed -= (int)(powerNeed * discountRate);
+			metalNeed -= (int)(metalNeed * discountRate);
+			hasitemEffect = Localization.Format("506", discountRate * 100f) + "%";
 		}
-		component.AddNeedItem(GlobalDefines.Const.NUTRIENT_RESOURCE_NAME, nutrientNeed.ToString(), (SingleTon<DataManager>.Instance.Nutrient >= nutrientNeed) ? Common.COLOR_NORMAL : Common.COLOR_RED, true, hasitemEffect);
-		component.AddNeedItem(GlobalDefines.Const.POWER_RESOURCE_NAME, powerNeed.ToString(), (SingleTon<DataManager>.Instance.Power >= powerNeed) ? Common.COLOR_NORMAL : Common.COLOR_RED, true, hasitemEffect);
-		component.AddNeedItem(GlobalDefines.Const.METAL_RESOURCE_NAME, metalNeed.ToString(), (SingleTon<DataManager>.Instance.Metal >= metalNeed) ? Common.COLOR_NORMAL : Common.COLOR_RED, true, hasitemEffect);
+		messageBox.AddNeedItem(GlobalDefines.Const.NUTRIENT_RESOURCE_NAME, nutrientNeed.ToString(), (SingleTon<DataManager>.Instance.Nutrient >= nutrientNeed) ? Common.COLOR_NORMAL : Common.COLOR_RED, true, hasitemEffect);
+		messageBox.AddNeedItem(GlobalDefines.Const.POWER_RESOURCE_NAME, powerNeed.ToString(), (SingleTon<DataManager>.Instance.Power >= powerNeed) ? Common.COLOR_NORMAL : Common.COLOR_RED, true, hasitemEffect);
+		messageBox.AddNeedItem(GlobalDefines.Const.METAL_RESOURCE_NAME, metalNeed.ToString(), (SingleTon<DataManager>.Instance.Metal >= metalNeed) ? Common.COLOR_NORMAL : Common.COLOR_RED, true, hasitemEffect);
 	}
 
 	protected override void OnDestroy()
@@ -236,9 +234,8 @@ public class Panel_RecoveryInventory : Panel_Base
 
 	public void OnBtnPopupList()
 	{
-		string value = _filterPopupList.value;
 		// Index 0, or a value not in the list (-1), leaves the current order unchanged.
-		switch (_filterPopupList.items.IndexOf(value))
+		switch (_filterPopupList.items.IndexOf(_filterPopupList.value))
 		{
 		case 1:
 			OnBtnSortRank();
