@@ -28,12 +28,12 @@ public class AudioSelfDestory : MonoBehaviour
 		_played += (_isTimeScale ? Time.deltaTime : Time.unscaledDeltaTime) * _source.pitch;
 		if (_played >= _source.clip.length)
 		{
-			Destroy(base.gameObject);
+			Destroy(gameObject);
 		}
 	}
 
 	private void OnDestroy()
 	{
-		GameSoundManager.Instance.RemoveSFX(base.gameObject);
+		GameSoundManager.Instance.RemoveSFX(gameObject);
 	}
 }

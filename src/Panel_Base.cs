@@ -25,7 +25,7 @@ public class Panel_Base : MonoBehaviour
 	// Panels open at once here; isTween names the opening animation, which this build has none of.
 	public void Show(bool show = true, bool isSound = false, bool isTween = false)
 	{
-		base.gameObject.SetActive(show);
+		gameObject.SetActive(show);
 		if (isSound)
 		{
 			GameSoundManager.PlayButtonSound();
@@ -65,6 +65,6 @@ public class Panel_Base : MonoBehaviour
 	// Closes this panel, whatever is open above it.
 	public void OnBack()
 	{
-		Destroy(base.gameObject);
+		Destroy(gameObject);
 	}
 }
